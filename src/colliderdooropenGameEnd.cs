@@ -1,0 +1,27 @@
+using UnityEngine;
+
+public class colliderdooropenGameEnd : MonoBehaviour {
+
+	GameObject doorstartopen;
+	
+	// Use this for initialization
+	void Start () {
+		doorstartopen = GameObject.Find ("doorend");
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		
+	}
+	
+	void OnTriggerEnter(Collider other)
+	{			
+		// There is no once-flag here, so every truck1 entry replays the end door animation.
+		if (other.collider.tag == "truck1") {
+			
+			doorstartopen.transform.animation.Play();
+			
+		}
+		
+	}
+}

@@ -47,8 +47,7 @@ namespace UnityEngine
 		public static void Step(float seconds)
 		{
 			Time.deltaTime = seconds * Time.timeScale;
-			// Rounded, so that 50 frames of 0.02 s make exactly one second.
-			Time.time = (float)Math.Round(Time.time + (double)Time.deltaTime, 5);
+			Time.time = After(Time.deltaTime);
 			foreach (var script in Live().Where(s => !s.started))
 			{
 				script.started = true;
@@ -69,10 +68,13 @@ namespace UnityEngine
 		{
 			routines.Remove(routine);
 			if (!routine.steps.MoveNext()) return;
-			float wait = routine.steps.Current is WaitForSeconds w ? w.seconds : 0;
-			routine.resumeAt = (float)Math.Round(Time.time + (double)wait, 5);
+			routine.resumeAt = After(routine.steps.Current is WaitForSeconds w ? w.seconds : 0);
 			routines.Add(routine);
 		}
+
+		/// <summary>The game time that many seconds from now, rounded so that 50 frames of 0.02 s make exactly one
+		/// second and a wait ends on the frame that reaches it.</summary>
+		static float After(float seconds) => (float)Math.Round(Time.time + (double)seconds, 5);
 	}
 
 	public class Object

@@ -71,13 +71,14 @@ namespace UnityEngine
 				Vector3 f = this * Vector3.forward, up = this * new Vector3(0, 1, 0), right = this * new Vector3(1, 0, 0);
 				float x = MathF.Atan2(-f.y, MathF.Sqrt(f.x * f.x + f.z * f.z));
 				// Looking straight up or down, yaw and roll are one turn: Unity gives it all to the yaw.
-				float y = MathF.Abs(f.y) > 0.9999f ? MathF.Atan2(-right.z, right.x) : MathF.Atan2(f.x, f.z);
-				float z = MathF.Abs(f.y) > 0.9999f ? 0 : MathF.Atan2(right.y, up.y);
+				bool upOrDown = MathF.Abs(f.y) > 0.9999f;
+				float y = upOrDown ? MathF.Atan2(-right.z, right.x) : MathF.Atan2(f.x, f.z);
+				float z = upOrDown ? 0 : MathF.Atan2(right.y, up.y);
 				return new Vector3(Wrap(x / Radians), Wrap(y / Radians), Wrap(z / Radians));
 			}
 		}
 
-		static float Wrap(float degrees) => (MathF.Round(degrees, 3) % 360 + 360) % 360;
+		static float Wrap(float degrees) => Mathf.Repeat360(MathF.Round(degrees, 3));
 	}
 
 	public static class Mathf
@@ -87,8 +88,10 @@ namespace UnityEngine
 		/// <summary>Lerps the short way round, so 350 to 10 passes 0.</summary>
 		public static float LerpAngle(float a, float b, float t)
 		{
-			float delta = ((b - a) % 360 + 360) % 360;
+			float delta = Repeat360(b - a);
 			return Lerp(a, a + (delta > 180 ? delta - 360 : delta), t);
 		}
+
+		internal static float Repeat360(float degrees) => (degrees % 360 + 360) % 360;
 	}
 }

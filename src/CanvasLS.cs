@@ -85,9 +85,8 @@ public class CanvasLS : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // GetKey stays true for as long as the key is held, so BackButton runs on each of those
-        // frames.
-        if (Input.GetKey(KeyCode.Escape))
+        // GetKeyDown is true only on the frame the key goes down, so holding it runs BackButton once.
+        if (Input.GetKeyDown(KeyCode.Escape))
         {
             BackButton();
         }

@@ -15,6 +15,7 @@ namespace UnityEngine
 		public static readonly List<GameObject> objects = new List<GameObject>();
 		public static readonly Dictionary<string, object> prefs = new Dictionary<string, object>();
 		public static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
+		internal static readonly HashSet<KeyCode> heldBefore = new HashSet<KeyCode>();
 		static readonly List<Routine> routines = new List<Routine>();
 
 		internal class Routine
@@ -37,6 +38,7 @@ namespace UnityEngine
 			Clear();
 			prefs.Clear();
 			held.Clear();
+			heldBefore.Clear();
 			Time.time = 0;
 			Time.timeScale = 1;
 			Screen.sleepTimeout = 0;
@@ -58,6 +60,8 @@ namespace UnityEngine
 			foreach (var routine in routines.ToList())
 				if (routine.resumeAt <= Time.time && routine.owner.gameObject.activeInHierarchy) Resume(routine);
 			foreach (var script in Live()) script.Call("LateUpdate");
+			heldBefore.Clear();
+			heldBefore.UnionWith(held);
 		}
 
 		static List<MonoBehaviour> Live() => objects.Where(o => o.activeInHierarchy)
@@ -299,6 +303,7 @@ namespace UnityEngine
 	public static class Input
 	{
 		public static bool GetKey(KeyCode key) => Engine.held.Contains(key);
+		public static bool GetKeyDown(KeyCode key) => GetKey(key) && !Engine.heldBefore.Contains(key);
 	}
 
 	public static class SleepTimeout

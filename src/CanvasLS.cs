@@ -37,7 +37,7 @@ public class CanvasLS : MonoBehaviour
         aud = GetComponent<AudioSource>();
         // Loads the clip named "str" from a Resources folder, replacing any clip assigned in the
         // inspector.
-        strr = (AudioClip)Resources.Load("str") as AudioClip;
+        strr = Resources.Load("str") as AudioClip;
 
 
         classType = this.GetType();

@@ -18,7 +18,7 @@ public class SkipLevelController : MonoBehaviour {
 		SkipLevelDialog.SetActive(false);
 		Time.timeScale=1;
 		PlayerPrefs.SetString ("gameover", "LevelSkipped");
-		((UITriger)(GameObject.Find("GameController")).GetComponent(typeof(UITriger))).flag=true; 
+		GameObject.Find("GameController").GetComponent<UITriger>().flag=true; 
 		
 	}
 	

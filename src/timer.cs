@@ -32,7 +32,7 @@ public class timer : MonoBehaviour
 		if (minutes == 0 && seconds == 0) {
 			print ("who");
 			PlayerPrefs.SetString ("gameover", "lose");
-			((UITriger)(GameObject.Find("GameController")).GetComponent(typeof(UITriger))).flag=true;
+			GameObject.Find("GameController").GetComponent<UITriger>().flag=true;
 						}
 			// For example, guiTime 75 shows 01:15.
 			timetext.text="0"+minutes.ToString()+":"+seconds.ToString("00");    

@@ -121,7 +121,6 @@ namespace UnityEngine
 		}
 
 		public T GetComponent<T>() where T : Component => components.OfType<T>().FirstOrDefault();
-		public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
 		public T[] GetComponents<T>() where T : Component => components.OfType<T>().ToArray();
 
 		public T GetComponentInChildren<T>() where T : Component =>

@@ -2,11 +2,11 @@ using UnityEngine;
 
 public class colliderdooropenGameEnd : MonoBehaviour {
 
-	GameObject doorstartopen;
+	GameObject doorendopen;
 	
 	// Use this for initialization
 	void Start () {
-		doorstartopen = GameObject.Find ("doorend");
+		doorendopen = GameObject.Find ("doorend");
 	}
 	
 	// Update is called once per frame
@@ -19,7 +19,7 @@ public class colliderdooropenGameEnd : MonoBehaviour {
 		// There is no once-flag here, so every truck1 entry replays the end door animation.
 		if (other.collider.tag == "truck1") {
 			
-			doorstartopen.transform.animation.Play();
+			doorendopen.transform.animation.Play();
 			
 		}
 		

@@ -7,7 +7,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>One test a job (J1 to J16 of JOBS.md), then the branches they rest on, all through the example's commands.</summary>
+/// <summary>One test a job, then the branches they rest on, all through the example's commands.</summary>
 public class JobTests
 {
 	readonly StringWriter output = new StringWriter();
@@ -36,7 +36,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J1_SplashKeepsTheScreenOnAndLoadsTheMenuAfterFiveSeconds()
+	public void SplashKeepsTheScreenOnAndLoadsTheMenuAfterFiveSeconds()
 	{
 		Run("scene load", "wait 4.9");
 		Assert.Contains("LogScreen load", output.ToString());
@@ -47,7 +47,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J2_LevelSelectionOpensWithTheUnlockedLevels()
+	public void LevelSelectionOpensWithTheUnlockedLevels()
 	{
 		Run("pref 0UnlockedLevel 3", "scene LevelSelection", "wait 0.02");
 		Assert.Contains("LogScreen Levelselection", output.ToString());
@@ -59,7 +59,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J3_PickingALevelEnlargesItAndShrinksThePreviousPick()
+	public void PickingALevelEnlargesItAndShrinksThePreviousPick()
 	{
 		Run("pref 0UnlockedLevel 3", "scene LevelSelection", "wait 0.02", "click Level2", "click Level3");
 		Assert.Equal(1f, Named("Level2").transform.localScale.x);
@@ -69,7 +69,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J4_TruckZeroGoesOnToTheLevels()
+	public void TruckZeroGoesOnToTheLevels()
 	{
 		Run("scene LevelSelection", "wait 0.02", "car 0", "click GO");
 		Assert.Equal(0, PlayerPrefs.GetInt("selectedTruck"));
@@ -79,14 +79,14 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J5_PlayLoadsTheModesLevelAtOnce()
+	public void PlayLoadsTheModesLevelAtOnce()
 	{
 		Run("pref mod 1", "pref 1UnlockedLevel 2", "scene LevelSelection", "wait 0.02", "click Level2", "click GOO");
 		Assert.Equal("1Level2", Application.loadedLevelName);
 	}
 
 	[Fact]
-	public void J6_EscapeLoadsTheMenuTwoSecondsLater()
+	public void EscapeLoadsTheMenuTwoSecondsLater()
 	{
 		Run("scene LevelSelection", "wait 0.02", "key Escape", "wait 1.9");
 		Assert.True(Shown("loading"));
@@ -98,14 +98,14 @@ public class JobTests
 	[InlineData("GOBack", "LevelSelection")]
 	[InlineData("GOVehicle", "LevelSelection")]
 	[InlineData("GOBackMenu", "main menu")]
-	public void J6_BackButtonsLoadTheirScenes(string button, string scene)
+	public void BackButtonsLoadTheirScenes(string button, string scene)
 	{
 		Run("scene LevelSelection", "wait 0.02", "click " + button);
 		Assert.Contains("scene " + scene, output.ToString());
 	}
 
 	[Fact]
-	public void J7_FreeCashPopupOpensClosesAndPaysOut()
+	public void FreeCashPopupOpensClosesAndPaysOut()
 	{
 		Run("pref freeCash 5", "scene LevelSelection", "wait 0.02", "click Showcashdialog");
 		Assert.True(Shown("cashdialog"));
@@ -119,7 +119,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J8_SkippingALevelPausesThenEndsIt()
+	public void SkippingALevelPausesThenEndsIt()
 	{
 		Run("scene 0Level1", "wait 0.02", "click SkipLevel");
 		Assert.Equal(0, Time.timeScale);
@@ -133,7 +133,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J9_TheTimerCountsDownAndIncreaseTimeAddsEightSeconds()
+	public void TheTimerCountsDownAndIncreaseTimeAddsEightSeconds()
 	{
 		Run("scene 0Level1", "wait 1");
 		Assert.Equal("01:29", TimerText);
@@ -142,7 +142,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J10_TheStartDoorOpensForTheTruck()
+	public void TheStartDoorOpensForTheTruck()
 	{
 		Run("scene 0Level1", "wait 0.02", "enter doorstartTrigger truck0");
 		Assert.True(Get<Animation>("doorstart").isPlaying);
@@ -150,14 +150,14 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J11_TheEndDoorOpensOnEveryTruckEntry()
+	public void TheEndDoorOpensOnEveryTruckEntry()
 	{
 		Run("scene 0Level1", "wait 0.02", "enter doorendTrigger truck0", "enter doorendTrigger truck0");
 		Assert.Equal(2, output.ToString().Split("doorend: Animation.Play").Length - 1);
 	}
 
 	[Fact]
-	public void J12_TheCameraShowsTheSavedTruckAndFollowsItDamped()
+	public void TheCameraShowsTheSavedTruckAndFollowsItDamped()
 	{
 		Run("pref selectedTruck 2", "scene 0Level1");
 		Assert.True(Shown("truck2"));
@@ -172,7 +172,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J13_TheMinimapDotStaysAboveTheTruck()
+	public void TheMinimapDotStaysAboveTheTruck()
 	{
 		Run("scene 0Level1", "move truck0 5 3 7 30", "wait 0.02");
 		Near(new Vector3(5, 1100, 7), Named("playerDot").transform.position);
@@ -180,7 +180,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J14_SetPosXZeroesTheLocalYaw()
+	public void SetPosXZeroesTheLocalYaw()
 	{
 		Run("scene 0Level1");
 		Named("SetPosX").transform.localEulerAngles = new Vector3(10, 45, 20);
@@ -189,7 +189,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J15_TrafficDrivesAndSteersTowardItsWaypoint()
+	public void TrafficDrivesAndSteersTowardItsWaypoint()
 	{
 		Run("scene 0Level1", "wait 0.2");
 		var car = Named("TrafficCar").transform;
@@ -199,7 +199,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J16_TheProgressFillsOverItsTime()
+	public void TheProgressFillsOverItsTime()
 	{
 		Run("scene 0Level1", "wait 1");
 		Assert.Equal(0.5f, Get<Image>("CircularProgressBar").fillAmount, 3);
